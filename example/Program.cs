@@ -2,6 +2,7 @@
 // loads "Home", then reads the player's actions, one a line, from standard input and runs frames.
 // PlayerPrefs live in playerprefs.txt in the working folder.
 using System;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -61,7 +62,7 @@ public static class Program
         foreach (MonoBehaviour behaviour in UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)))
         {
             MethodInfo method = behaviour.GetType().GetMethod(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
-            if (method != null && method.GetParameters().Length == (argument == null ? 0 : 1))
+            if (method != null && method.GetParameters().Select(p => p.ParameterType).SequenceEqual(argument == null ? new Type[0] : new[] { typeof(int) }))
             {
                 method.Invoke(behaviour, argument == null ? null : new object[] { int.Parse(argument) });
                 Engine.Frame();

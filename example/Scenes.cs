@@ -88,16 +88,22 @@ public static class Scenes
         playerClone.GetComponent<Rigidbody2D>().isKinematic = false;
         shooter.player_Clone = playerClone;
         shooter.enemies_Group = controller.enemies_Group;
-        shooter.image1 = sprites[0];
-        shooter.image2 = sprites[1];
-        shooter.image3 = sprites[2];
-        shooter.image4 = sprites[3];
-        shooter.image5 = sprites[4];
-        shooter.image6 = sprites[5];
+        Sprites(shooter, sprites);
 
         Box("GroundLeft", -50, 960, 100, 1920, false);
         Box("GroundRight", 1130, 960, 100, 1920, false);
         Box("DeadLine", 540, 350, 1080, 10, true).AddComponent<FollowPlayer>();
+    }
+
+    /// <summary>The six ball sprites, in kindOfBall order, on the script of Enemy, CloneBall or C_Player.</summary>
+    static void Sprites(dynamic script, Sprite[] sprites)
+    {
+        script.image1 = sprites[0];
+        script.image2 = sprites[1];
+        script.image3 = sprites[2];
+        script.image4 = sprites[3];
+        script.image5 = sprites[4];
+        script.image6 = sprites[5];
     }
 
     static GameObject Box(string name, float x, float y, float width, float height, bool trigger)
@@ -144,12 +150,7 @@ public static class Scenes
         script.bottomRight_Trigger = Slot<C_AvoidBottomLR>(ball.transform, "RightEnemy", 50, -90);
         script.besideLeft_Trigger = Slot<C_AvoidBesideLR>(ball.transform, "LeftBeside", -100, 0);
         script.besideRight_Trigger = Slot<C_AvoidBesideLR>(ball.transform, "RightBeside", 100, 0);
-        script.image1 = sprites[0];
-        script.image2 = sprites[1];
-        script.image3 = sprites[2];
-        script.image4 = sprites[3];
-        script.image5 = sprites[4];
-        script.image6 = sprites[5];
+        Sprites(script, sprites);
         script.destroySound = sound;
         script.explosion = explosion;
         Engine.Prefab(ball);
