@@ -92,18 +92,15 @@ public class C_Player : MonoBehaviour
     /// </summary>
     private void burstGroup()
     {
-        List<GameObject> group = new List<GameObject>(scan_Trigger.GetComponent<C_Scan>().scanchild);
+        // A ball destroyed this frame still compares equal to null and does not count.
+        List<GameObject> group = scan_Trigger.GetComponent<C_Scan>().scanchild.FindAll(ball => ball != null);
         for (int i = 0; i < group.Count; i++)
         {
-            if (group[i] == null)
-            {
-                continue;
-            }
             Enemy enemy = group[i].GetComponent<Enemy>();
             GameObject memberScan = enemy != null ? enemy.scan_Trigger : group[i].GetComponent<CloneBall>().scan_Trigger;
             foreach (GameObject ball in memberScan.GetComponent<C_Scan>().scanchild)
             {
-                if (!group.Contains(ball))
+                if (ball != null && !group.Contains(ball))
                 {
                     group.Add(ball);
                 }
@@ -114,10 +111,6 @@ public class C_Player : MonoBehaviour
         {
             foreach (GameObject ball in group)
             {
-                if (ball == null)
-                {
-                    continue;
-                }
                 if (ball.GetComponent<Enemy>() != null)
                 {
                     ball.GetComponent<Enemy>().isDestroy = true;

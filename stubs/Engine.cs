@@ -425,7 +425,7 @@ namespace UnityEngine
         internal static List<GameObject> Live()
         {
             List<GameObject> live = new List<GameObject>();
-            foreach (GameObject root in roots.ToList())
+            foreach (GameObject root in roots)
             {
                 Collect(root, live);
             }
