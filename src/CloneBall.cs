@@ -334,7 +334,7 @@ public class CloneBall : MonoBehaviour {
 	}
 
 	private void OnCollisionExit2D(Collision2D target){
-		if (target.gameObject.tag == "Ground") {
+		if (target.gameObject.tag == "GroundLeft" || target.gameObject.tag == "GroundRight") {
 			timeOnCollision = 0f;
 		}
 	}
@@ -462,7 +462,7 @@ public class CloneBall : MonoBehaviour {
 			countDestroy = temp_countDestroy;
 		}
 
-		if (countDestroy <= 0) {
+		if (countDestroy <= 0 && !isDestroy) {
 			destroy ();
 		}
 	}

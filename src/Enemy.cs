@@ -203,7 +203,7 @@ public class Enemy : MonoBehaviour
         {
             countDestroy = temp_countDestroy;
         }
-        if (countDestroy <= 0)
+        if (countDestroy <= 0 && !isDestroy)
         {
             destroy();
         }

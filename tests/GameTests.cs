@@ -223,13 +223,24 @@ public class GameTests
     public void ABallLeftHangingBurstsAfterAThirdOfASecond()
     {
         Play();
-        Ball(-50, -270).isDestroy = true;
+        Paint();
+        // The shot lands at (-50, -450), below the two balls that go first.
+        CloneBall shot = Shoot(2, 540, 1500, 100);
+        Ball(-100, -360).isDestroy = true;
+        Ball(0, -360).isDestroy = true;
         Ball(50, -270).isDestroy = true;
+        Ball(150, -270).isDestroy = true;
+        Ball(250, -270).isDestroy = true;
         Frames(5);
-        Enemy hanging = Ball(0, -360);
-        Frames(15);
-        Assert.True(hanging == null);
-        Assert.Equal(3, Round.score_int);
+        Enemy hanging = Ball(100, -360);
+        Enemy flagged = Ball(200, -360);
+        Frames(11);
+        // A burst flags these two on the frame their own timers run out: each still bursts once.
+        flagged.isDestroy = true;
+        shot.isDestroy = true;
+        Frames(1);
+        Assert.True(hanging == null && flagged == null && shot == null);
+        Assert.Equal(8, Round.score_int);
     }
 
     [Fact]
