@@ -34,7 +34,7 @@ public class C_Scan : MonoBehaviour {
 		scanchild = new List<GameObject> ();
 		// The owning ball is always the first member, so an empty neighbourhood still leaves one
 		// entry.
-		scanchild.Add (parent.gameObject);
+		scanchild.Add (parent);
 	}
 	
 	// Update is called once per frame
@@ -119,11 +119,11 @@ public class C_Scan : MonoBehaviour {
 	/// enter event came before the ball settled.
 	/// </summary>
 	private void OnTriggerStay2D(Collider2D target){
-		triggerstay_t1 (target);
-		triggerstay_t2 (target);
+		markTouchedSlots (target);
+		gatherSameColour (target);
 	}
 
-	private void triggerstay_t1(Collider2D target){
+	private void markTouchedSlots(Collider2D target){
 		if (parent.name == "Enemy(Clone)") {
 			if (transform.parent != target.transform.parent) {
 				if (target.tag == "LeftEnemy") {
@@ -172,29 +172,27 @@ public class C_Scan : MonoBehaviour {
 		}
 	}
 
-	private void triggerstay_t2(Collider2D target){
+	private void gatherSameColour(Collider2D target){
 		// Colour gathering happens only between turns, not while a shot is in flight.
 		if (!C_GamePlayController.instance.isStartTurn) {
-			if (!C_GamePlayController.instance.isStartTurn) {
-				if (target.tag == parentTag) {
-					// Only the fired ball starts the scan countdown; enemy scan triggers just
-					// collect members.
-					if (parent.name == "Player_Clone(Clone)") {
-						isStart = true;
+			if (target.tag == parentTag) {
+				// Only the fired ball starts the scan countdown; enemy scan triggers just
+				// collect members.
+				if (parent.name == "Player_Clone(Clone)") {
+					isStart = true;
+				}
+
+				// The Contains check keeps each ball in the list once, although this runs on
+				// every stay event.
+				if (!scanchild.Contains (target.gameObject)) {
+					scanchild.Add (target.gameObject);
+
+					if (target.GetComponent<CloneBall> () != null) {
+						target.GetComponent<CloneBall> ().allowScanTrigger = true;
 					}
 
-					// The Contains check keeps each ball in the list once, although this runs on
-					// every stay event.
-					if (!scanchild.Contains (target.gameObject)) {
-						scanchild.Add (target.gameObject);
-
-						if (target.GetComponent<CloneBall> () != null) {
-							target.GetComponent<CloneBall> ().allowScanTrigger = true;
-						}
-
-						if (target.GetComponent<Enemy> () != null) {
-							target.GetComponent<Enemy> ().allowScanTrigger = true;
-						}
+					if (target.GetComponent<Enemy> () != null) {
+						target.GetComponent<Enemy> ().allowScanTrigger = true;
 					}
 				}
 			}
