@@ -109,11 +109,9 @@ public class CloneBall : MonoBehaviour {
 		// isCollision is set.
 		if (!isCollision) {
 			if (target.tag == "LeftEnemy") {
-				bool tempBool_EnemyLeft = target.GetComponent<C_AvoidBottomLR> ().isTouchBall;
-
 				// A slot already marked as holding a ball is passed over, so two balls do not snap
 				// into the same place.
-				if (!tempBool_EnemyLeft) {
+				if (!target.GetComponent<C_AvoidBottomLR> ().isTouchBall) {
 					GetComponent<CircleCollider2D> ().isTrigger = true;
 					direction = Vector2.zero;
 					mrigid.isKinematic = true;
@@ -161,9 +159,7 @@ public class CloneBall : MonoBehaviour {
 			}
 
 			if (target.tag == "RightEnemy") {
-				bool tempBool_EnemyLeft = target.GetComponent<C_AvoidBottomLR> ().isTouchBall;
-
-				if (!tempBool_EnemyLeft) {
+				if (!target.GetComponent<C_AvoidBottomLR> ().isTouchBall) {
 					GetComponent<CircleCollider2D> ().isTrigger = true;
 					direction = Vector2.zero;
 					mrigid.isKinematic = true;
@@ -209,9 +205,7 @@ public class CloneBall : MonoBehaviour {
 			}
 
 			if (target.tag == "RightBeside") {
-				bool tempBool_EnemyLeft = target.GetComponent<C_AvoidBesideLR> ().isTouchBall;
-
-				if (!tempBool_EnemyLeft) {
+				if (!target.GetComponent<C_AvoidBesideLR> ().isTouchBall) {
 					target.GetComponent<C_AvoidBesideLR> ().isTouchBall = true;
 					GetComponent<CircleCollider2D> ().isTrigger = true;
 					direction = Vector2.zero;
@@ -259,9 +253,7 @@ public class CloneBall : MonoBehaviour {
 			}
 
 			if (target.tag == "LeftBeside") {
-				bool tempBool_EnemyLeft = target.GetComponent<C_AvoidBesideLR> ().isTouchBall;
-
-				if (!tempBool_EnemyLeft) {
+				if (!target.GetComponent<C_AvoidBesideLR> ().isTouchBall) {
 					GetComponent<CircleCollider2D> ().isTrigger = true;
 					target.GetComponent<C_AvoidBesideLR> ().isTouchBall = true;
 					direction = Vector2.zero;
@@ -482,9 +474,9 @@ public class CloneBall : MonoBehaviour {
 			besideRight.GetComponent<C_AvoidBesideLR> ().isTouchBall = false;
 		}
 
-		GameObject effetcObj = Instantiate (explosion, this.transform.position, Quaternion.Euler (new Vector3 (0f, 0f, 0f)));
+		GameObject effectObj = Instantiate (explosion, this.transform.position, Quaternion.identity);
 		// The effect object removes itself after 2 seconds.
-		Destroy (effetcObj,2);
+		Destroy (effectObj,2);
 
 		C_GamePlayController.instance.score_int++;
 		C_GamePlayController.instance.updateScoreToScreen ();	

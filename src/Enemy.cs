@@ -232,7 +232,7 @@ public class Enemy : MonoBehaviour
 
 
         // The explosion clone removes itself after 2 seconds.
-        GameObject obj = Instantiate(explosion, transform.position, Quaternion.Euler(new Vector3(0, 0, 0)));//Clone Es3Bomb
+        GameObject obj = Instantiate(explosion, transform.position, Quaternion.identity);//Clone Es3Bomb
         Destroy(obj, 2f);
 
         // Each burst ball adds exactly one point, and the display is refreshed at once.
