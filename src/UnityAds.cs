@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 public class UnityAds : MonoBehaviour
 {
     public static UnityAds instance;
-    //Game ID ID
+    //Game IDs
     private string gameID_IOS = "";
     private string gameID_Android = "";
 
